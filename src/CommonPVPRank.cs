@@ -127,11 +127,9 @@ public class CommonPVPRank : MonoBehaviour
             {
                 Dictionary<string, string> data = new Dictionary<string, string>();
                 data["type"] = rank_type;
-                // The editor request passes null rather than data, so rank_type is not sent to the
-                // test server here.
                 StartCoroutine(
                 ServerTest.Instance.getFromServer(
-                    "commonpvp/getArchive", null, OnGetPvpArchiveCallback
+                    "commonpvp/getArchive", data, OnGetPvpArchiveCallback
                     )
                 );
             }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using GSDKInternal;
 
 internal class Push
 {
@@ -137,7 +138,7 @@ internal class Push
         {
             if (_callback != null)
             {
-                _callback(true, position < 0 ? PushType.插屏 : PushType.视频, AdPlayResultCode.成功, 0);
+                _callback(true, position < 0 ? PushType.AD : PushType.Video, AdPlayResultCode.成功, 0);
             }
             return;
         }

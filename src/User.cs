@@ -134,7 +134,7 @@ public class User
 	}
 
 	//兑换码回调
-	private void callCDKeyCallback(string data,Action<string,List<GRewardItem>> callback)
+	internal void callCDKeyCallback(string data,Action<string,List<GRewardItem>> callback)
 	{
 		if (callback == null)
 			return;
