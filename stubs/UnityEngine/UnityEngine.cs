@@ -187,13 +187,7 @@ namespace UnityEngine
         public void CallStatic(string methodName, params object[] args) { Phone.Answer<object>(className, methodName, args); }
         public T CallStatic<T>(string methodName, params object[] args) { return Phone.Answer<T>(className, methodName, args); }
 
-        public T GetStatic<T>(string fieldName)
-        {
-            object answer;
-            if (Phone.Answers.TryGetValue(className + "." + fieldName, out answer)) return (T)answer;
-            if (typeof(T) == typeof(AndroidJavaObject)) return (T)(object)new AndroidJavaObject(className + "." + fieldName);
-            return default(T);
-        }
+        public T GetStatic<T>(string fieldName) { return Phone.Lookup<T>(className + "." + fieldName); }
 
         public void Dispose() { }
 
@@ -242,10 +236,16 @@ namespace UnityEngine
             foreach (object a in args)
                 if (a is AndroidJavaRunnable run) run();
             if (className == "java.lang.reflect.Array") return (T)AndroidJavaObject.Reflect(methodName, args);
+            if (!Answers.ContainsKey(key) && (key == "com.games.gp.sdks.pay.Payment.Buy" || key == "com.games.gp.sdks.pay.Payment.CheckMonthValidate"))
+                Unpaid((string)args[0], (string)args[args.Length - 1]);
+            return Lookup<T>(key);
+        }
+
+        // The answer set for key, else the type's default (a new object standing for a Java result).
+        internal static T Lookup<T>(string key)
+        {
             object answer;
             if (Answers.TryGetValue(key, out answer)) return (T)answer;
-            if (key == "com.games.gp.sdks.pay.Payment.Buy" || key == "com.games.gp.sdks.pay.Payment.CheckMonthValidate")
-                Unpaid((string)args[0], (string)args[args.Length - 1]);
             if (typeof(T) == typeof(AndroidJavaObject)) return (T)(object)new AndroidJavaObject(key);
             return default(T);
         }
