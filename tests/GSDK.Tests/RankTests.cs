@@ -51,13 +51,7 @@ public class RankTests
     {
         Game.Start();
         var replies = new List<string>();
-        CommonPVPRank pvp = CommonPVPRank.Instance;
-        pvp.SetPvpArchive("{\"hp\":3}", replies.Add);
-        pvp.GetPvpArchive("arena", replies.Add);
-        pvp.GetPvpRank("arena", 1, 10, true, replies.Add);
-        pvp.SetPvpRank("arena", 5f, replies.Add);
-        pvp.GetPvpRival("arena", "f1", replies.Add);
-        pvp.GetPvpUserList("arena", 30f, replies.Add);
+        CallEveryPvp("{\"hp\":3}", true, replies.Add);
         Assert.Equal(new[] { "setPvpArchiveT {\"hp\":3}", "getPvpArchiveT arena", "getPvpRankT arena 1 10 True", "setPvpRankT arena 5",
             "getPvpRivalT arena f1", "getPvpNearUsersT arena 30" }, Phone.Calls.TakeLast(6).Select(c => c.Method + " " + string.Join(" ", c.Args.Take(c.Args.Length - 1))));
         foreach (JavaCall call in Phone.Calls.TakeLast(6))
@@ -90,16 +84,22 @@ public class RankTests
         Assert.Equal(new[] { "", "{\"actionCode\":\"a\"}" }, replies);
         Game.UseServer();
         replies.Clear();
-        pvp.SetPvpArchive("{}", replies.Add);
-        pvp.GetPvpArchive("arena", replies.Add);
-        pvp.GetPvpRank("arena", 1, 10, false, replies.Add);
-        pvp.SetPvpRank("arena", 5f, replies.Add);
-        pvp.GetPvpRival("arena", "f1", replies.Add);
-        pvp.GetPvpUserList("arena", 30f, replies.Add);
+        CallEveryPvp("{}", false, replies.Add);
         pvp.getCommonPVPData("a", new Dictionary<string, string> { { "k", "v" } }, replies.Add);
         Assert.Equal(new[] { "{\"data\":\"{}\"}", "{\"type\":\"arena\"}", "{\"startR\":\"1\",\"endR\":\"10\",\"type\":\"arena\",\"old\":\"0\"}",
             "{\"value\":\"5\",\"type\":\"arena\"}", "{\"fuid\":\"f1\",\"type\":\"arena\"}", "{\"value\":\"30\",\"type\":\"arena\"}" },
             replies.Take(6).Select(r => r.Substring(19, r.Length - 20)));
         Assert.Equal("{\"status\":1,\"data\":{\"action\":\"a\",\"param\":\"{\\\"k\\\":\\\"v\\\"}\"},\"actionCode\":\"a\"}", replies[6]);
+    }
+
+    static void CallEveryPvp(string archive, bool oldRank, System.Action<string> reply)
+    {
+        CommonPVPRank pvp = CommonPVPRank.Instance;
+        pvp.SetPvpArchive(archive, reply);
+        pvp.GetPvpArchive("arena", reply);
+        pvp.GetPvpRank("arena", 1, 10, oldRank, reply);
+        pvp.SetPvpRank("arena", 5f, reply);
+        pvp.GetPvpRival("arena", "f1", reply);
+        pvp.GetPvpUserList("arena", 30f, reply);
     }
 }
