@@ -227,11 +227,22 @@ internal class Push
                 {
                     if (activity == null) { callback(false); return; }
 
+                    // The UI thread answers through UnitySendMessage, so the callback runs on Unity's main thread.
+                    OnShareResult resultCB = new GameObject("AdReadyCallback_" + System.DateTime.Now.Ticks).AddComponent<OnShareResult>();
+                    resultCB.callback = delegate (bool result)
+                    {
+                        callback(result);
+                        UnityEngine.Object.DestroyObject(resultCB.gameObject);
+                    };
+                    string callBackName = resultCB.name;
                     Action act = delegate ()
                     {
                         if (getJava() == null) return;
                         bool result = getJava().CallStatic<bool>("isAdReady", position, adType);
-                        callback(result);
+                        using (var player = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+                        {
+                            player.CallStatic("UnitySendMessage", callBackName, "OnResult", "" + result);
+                        }
                     };
                     activity.Call("runOnUiThread", new AndroidJavaRunnable(act));
                 }

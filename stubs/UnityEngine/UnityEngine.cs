@@ -7,6 +7,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 using System.Text.Json;
+using System.Threading;
 
 namespace UnityEngine
 {
@@ -227,14 +228,32 @@ namespace UnityEngine
         public static readonly List<JavaCall> Calls = new List<JavaCall>();
         // Answers by "class.method" (or "class.field"); a call with none gets the type's default.
         public static readonly Dictionary<string, object> Answers = new Dictionary<string, object>();
+        // UnitySendMessage calls not yet handed to the scene.
+        static readonly List<object[]> sent = new List<object[]>();
+        [ThreadStatic] static bool onUiThread;
 
         internal static T Answer<T>(string className, string methodName, object[] args)
         {
             args = args ?? new object[0];
             Calls.Add(new JavaCall { Class = className, Method = methodName, Args = args });
             string key = className + "." + methodName;
+            // A runnable (runOnUiThread) runs on a thread of its own, standing for the phone's UI thread.
             foreach (object a in args)
-                if (a is AndroidJavaRunnable run) run();
+                if (a is AndroidJavaRunnable run)
+                {
+                    Thread ui = new Thread(() => { onUiThread = true; run(); });
+                    ui.Start();
+                    ui.Join();
+                }
+            if (key == "com.unity3d.player.UnityPlayer.UnitySendMessage") sent.Add(args);
+            // Unity hands what was sent to the scene on its main thread, at its next frame: here, once a call returns there.
+            while (!onUiThread && sent.Count > 0)
+            {
+                object[] m = sent[0];
+                sent.RemoveAt(0);
+                GameObject go = GameObject.Find((string)m[0]);
+                if (go != null) go.SendMessage((string)m[1], m[2]);
+            }
             if (className == "java.lang.reflect.Array") return (T)AndroidJavaObject.Reflect(methodName, args);
             if (!Answers.ContainsKey(key) && (key == "com.games.gp.sdks.pay.Payment.Buy" || key == "com.games.gp.sdks.pay.Payment.CheckMonthValidate"))
                 Unpaid((string)args[0], (string)args[args.Length - 1]);

@@ -77,6 +77,9 @@ public class PushTests
         push.CheckIsNativeAdReady(ready.Add);
         Assert.Equal(new[] { 0, 1, 2, 5, 6 }, Phone.Calls.Where(c => c.Method == "isAdReady").Select(c => (int)c.Args[1]));
         Assert.Equal(5, ready.Count(r => r));
+        int thread = 0;
+        push.CheckIsNativeAdReady(r => thread = System.Environment.CurrentManagedThreadId);
+        Assert.Equal(System.Environment.CurrentManagedThreadId, thread);
         Phone.Answers["com.unity3d.player.UnityPlayer.currentActivity"] = null;
         push.CheckIsVideoAdReady(3, ready.Add);
         Application.isEditor = true;
