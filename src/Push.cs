@@ -153,7 +153,7 @@ internal class Push
             {
                 _callback(result, type, reason, (int)time);
             }
-            UnityEngine.Object.DestroyObject(resultCB);
+            UnityEngine.Object.DestroyObject(resultCB.gameObject);
         };
         getJava().CallStatic("ShowWithCallbackName", position, resultCB.name);
     }
@@ -270,6 +270,7 @@ internal class Push
             {
                 _callback(result);
             }
+            UnityEngine.Object.DestroyObject(resultCB.gameObject);
         };
 
         getJava().CallStatic("ShowBanner", position, resultCB.name);
@@ -291,6 +292,7 @@ internal class Push
             {
                 _callback(result);
             }
+            UnityEngine.Object.DestroyObject(resultCB.gameObject);
         };
 
         getJava().CallStatic("ShowBanner", position, bottom, resultCB.name);
@@ -318,6 +320,7 @@ internal class Push
             {
                 _callback(result);
             }
+            UnityEngine.Object.DestroyObject(resultCB.gameObject);
         };
         getJava().CallStatic("ShowBannerWithConfig", position, width, height, xOffsetOfLeft, yOffsetOfBottom, resultCB.name);
     }
@@ -359,6 +362,7 @@ internal class Push
             {
                 _callback(result);
             }
+            UnityEngine.Object.DestroyObject(resultCB.gameObject);
         };
         getJava().CallStatic("ShowNative", x, y, height, bgColor, position, resultCB.name);
     }

@@ -50,7 +50,7 @@ public class PushTests
         Assert.Equal(4, args[0]);
         Game.Reply((string)args[1], "OnAdResult", "{\"result\":false,\"type\":1,\"reason\":2,\"time\":3.7}");
         Assert.Equal("False Video CD 3", result);
-        Assert.Null(Object.FindObjectOfType<U3DAdResultCallback>());
+        Assert.Null(GameObject.Find((string)args[1]));
     }
 
     [Fact]
