@@ -380,7 +380,7 @@ public class CommonPVPRank : MonoBehaviour
                 StartCoroutine(
                 ServerTest.Instance.getFromServer(
                     "commonpvp/commonInterface", data, _ret => {
-                        Dictionary<string, object> dic = __Json.Deserialize(_ret) as Dictionary<string, object>;
+                        Dictionary<string, object> dic = __Json.Deserialize(_ret) as Dictionary<string, object> ?? new Dictionary<string, object>();
                         // Test server replies carry no actionCode, so it is added here to route
                         // the reply to the callback stored for this action.
                         dic["actionCode"] = action;
@@ -403,9 +403,8 @@ public class CommonPVPRank : MonoBehaviour
 
         if (mJavaClass == null)
         {
-            // This empty reply is dropped by OnGetCommonPVPDataCallback, so on this path the
-            // caller's callback never runs.
-            OnGetCommonPVPDataCallback("");
+            // As in the editor without a test server, a reply holding only actionCode reaches the callback.
+            OnGetCommonPVPDataCallback(__Json.Serialize(new Dictionary<string, string> { { "actionCode", action } }));
             return;
         }
         mJavaClass.CallStatic("getCommonDataT", action, json, "OnGetCommonPVPDataCallback");
