@@ -77,6 +77,7 @@ public class User
 		transfer.callback =(string data)=>
 		{
 			this.updateUserInfoResultCallback(data);
+			UnityEngine.Object.Destroy(transfer);
 		};
 		// The native call takes phone before nickname, which is the reverse of this method's
 		// parameters. Results arrive at "OnResult" on the OnStringResult added to SDKLinkUI.
@@ -103,6 +104,8 @@ public class User
 					} else {
 						mUpdateNicknameCallback(false, data);
 					}
+				} else {
+					mUpdateNicknameCallback(false, data);
 				}
 											
 			} catch {
@@ -278,7 +281,7 @@ public class User
 		}
 		// Each request gets its own callback object. The native layer answers to the name passed
 		// with the call.
-		GameObject go = new GameObject ("Get_Facebook_Friends_Callback_");
+		GameObject go = new GameObject ("Get_Facebook_Friends_Callback_" + DateTime.Now.Ticks);
 		OnStringResult trans = go.AddComponent<OnStringResult>();
 		trans.callback = (string ret)=>{
 			if(result != null)
@@ -307,7 +310,7 @@ public class User
 		if (mJava == null) {
 			return;
 		}
-		GameObject go = new GameObject ("Facebook_Login_Callback_");
+		GameObject go = new GameObject ("Facebook_Login_Callback_" + DateTime.Now.Ticks);
 		OnStringResult trans = go.AddComponent<OnStringResult>();
 		trans.callback = (string ret)=>{
 			if(callback == null) return;
@@ -331,7 +334,7 @@ public class User
 		if (mJava == null) {
 			return;
 		}
-		OnShareResult trans = new GameObject ("Upload_Facebook_Callback_").AddComponent<OnShareResult>();
+		OnShareResult trans = new GameObject ("Upload_Facebook_Callback_" + DateTime.Now.Ticks).AddComponent<OnShareResult>();
 		trans.callback=result;
 		mJava.CallStatic ("uploadScoreToFBWithCallback", trans.name, score);
 	}
@@ -343,7 +346,7 @@ public class User
 		if (mJava == null) {
 			return;
 		}
-		GameObject go = new GameObject ("Get_Facebook_Friends_Score_Callback_");
+		GameObject go = new GameObject ("Get_Facebook_Friends_Score_Callback_" + DateTime.Now.Ticks);
 		OnStringResult trans = go.AddComponent<OnStringResult>();
 		trans.callback = (string ret)=>{
 			if(result != null){
@@ -371,7 +374,7 @@ public class User
         if (mJava == null) {
             return;
         }
-        GameObject go = new GameObject("App_Request_Facebook_Callback_");
+        GameObject go = new GameObject("App_Request_Facebook_Callback_" + DateTime.Now.Ticks);
         OnStringResult trans = go.AddComponent<OnStringResult>();
         trans.callback = (string data) => {
             if (this.callback == null || callbacks == null)
@@ -407,7 +410,7 @@ public class User
 		if (mJava == null) {
 			return;
 		}
-		OnShareResult trans = new GameObject ("Share_Facebook_Callback_").AddComponent<OnShareResult>();
+		OnShareResult trans = new GameObject ("Share_Facebook_Callback_" + DateTime.Now.Ticks).AddComponent<OnShareResult>();
 		trans.callback=result;
 		// The boolean selects a silent share. shareFackbookSlient passes true through the same
 		// native method.
@@ -421,7 +424,7 @@ public class User
 		if (mJava == null) {
 			return;
 		}
-		OnShareResult trans = new GameObject ("Share_Facebook_Callback_").AddComponent<OnShareResult>();
+		OnShareResult trans = new GameObject ("Share_Facebook_Callback_" + DateTime.Now.Ticks).AddComponent<OnShareResult>();
 		trans.callback=result;
 		mJava.CallStatic ("shareFBWithCallback", trans.name,true,imagePath);
 	}
@@ -432,7 +435,7 @@ public class User
 		if (mJava == null) {
 			return;
 		}
-		OnShareResult trans = new GameObject ("Share_Twitter_Callback_").AddComponent<OnShareResult>();
+		OnShareResult trans = new GameObject ("Share_Twitter_Callback_" + DateTime.Now.Ticks).AddComponent<OnShareResult>();
 		trans.callback=result;
 		mJava.CallStatic ("shareTwitterWithCallback", trans.name, "", imagePath);
 	}

@@ -25,11 +25,13 @@ public class UserTests
     {
         Game.Start();
         var results = new List<string>();
-        JALDELIX.user.updateUserInfo("Ann", "555", (ok, data) => results.Add(ok + " " + data));
-        Assert.Equal(new object[] { "555", "Ann", "OnResult" }, Game.Last("updateUserInfo").Args);
         foreach (string reply in new[] { "{\"status\":1}", "{\"status\":2}", "{}", "{\"status\":null}", "", "not json" })
+        {
+            JALDELIX.user.updateUserInfo("Ann", "555", (ok, data) => results.Add(ok + " " + data));
             Game.Reply("SDKLinkUI", "OnResult", reply);
-        Assert.Equal(new[] { "True {\"status\":1}", "False {\"status\":2}", "False {}", "False {\"status\":null}", "True " }, results);
+        }
+        Assert.Equal(new object[] { "555", "Ann", "OnResult" }, Game.Last("updateUserInfo").Args);
+        Assert.Equal(new[] { "True {\"status\":1}", "False {\"status\":2}", "False {}", "False {\"status\":null}", "True ", "False not json" }, results);
     }
 
     [Fact]
@@ -108,9 +110,10 @@ public class UserTests
         Game.Start();
         var users = new List<ThirdUser>();
         JALDELIX.user.login(users.Add);
-        Assert.Equal(new object[] { "Facebook_Login_Callback_" }, Game.Last("loginFBWithCallback").Args);
-        Game.Reply("Facebook_Login_Callback_", "OnResult", "{\"id\":\"7\",\"name\":\"Ann\",\"score\":30}");
-        Game.Reply("Facebook_Login_Callback_", "OnResult", "");
+        string name = (string)Game.Last("loginFBWithCallback").Args[0];
+        Assert.StartsWith("Facebook_Login_Callback_", name);
+        Game.Reply(name, "OnResult", "{\"id\":\"7\",\"name\":\"Ann\",\"score\":30}");
+        Game.Reply(name, "OnResult", "");
         Assert.Equal(new object[] { "7", "Ann", 30 }, new object[] { users[0].id, users[0].name, users[0].score });
         Assert.Null(users[1]);
     }
@@ -128,8 +131,9 @@ public class UserTests
         Assert.Null(lists[1]);
         bool uploaded = false;
         JALDELIX.user.uploadScoreToFackbook(ok => uploaded = ok, 120);
-        Assert.Equal(new object[] { "Upload_Facebook_Callback_", 120 }, Game.Last("uploadScoreToFBWithCallback").Args);
-        Game.Reply("Upload_Facebook_Callback_", "OnResult", "true");
+        object[] args = Game.Last("uploadScoreToFBWithCallback").Args;
+        Assert.Equal(120, args[1]);
+        Game.Reply((string)args[0], "OnResult", "true");
         Assert.True(uploaded);
     }
 
@@ -139,19 +143,22 @@ public class UserTests
         Game.Start();
         var shared = new List<bool>();
         JALDELIX.user.shareFackbook(shared.Add, "a.png");
-        Assert.Equal(new object[] { "Share_Facebook_Callback_", false, "a.png" }, Game.Last("shareFBWithCallback").Args);
-        Game.Reply("Share_Facebook_Callback_", "OnResult", "True");
+        object[] args = Game.Last("shareFBWithCallback").Args;
+        Assert.Equal(new object[] { false, "a.png" }, args.Skip(1));
+        Game.Reply((string)args[0], "OnResult", "True");
         JALDELIX.user.shareFackbookSlient(shared.Add, "b.png");
         Assert.Equal(true, Game.Last("shareFBWithCallback").Args[1]);
         JALDELIX.user.shareTwitter(shared.Add, "c.png");
-        Assert.Equal(new object[] { "Share_Twitter_Callback_", "", "c.png" }, Game.Last("shareTwitterWithCallback").Args);
-        Game.Reply("Share_Twitter_Callback_", "OnResult", "false");
+        args = Game.Last("shareTwitterWithCallback").Args;
+        Assert.Equal(new object[] { "", "c.png" }, args.Skip(1));
+        Game.Reply((string)args[0], "OnResult", "false");
         JALDELIX.user.sendMessageToFB("d.png");
         Assert.Equal("d.png", Game.Last("sendImageMessageToFB").Args[0]);
         int invited = -1;
         JALDELIX.user.sendGameRequest("join me", n => invited = n);
-        Assert.Equal(new object[] { "App_Request_Facebook_Callback_", "join me" }, Game.Last("sendGameRequest").Args);
-        Game.Reply("App_Request_Facebook_Callback_", "OnResult", "3");
+        args = Game.Last("sendGameRequest").Args;
+        Assert.Equal("join me", args[1]);
+        Game.Reply((string)args[0], "OnResult", "3");
         Assert.Equal(new[] { true, false }, shared);
         Assert.Equal(3, invited);
     }
