@@ -51,8 +51,6 @@ public class OnPlayGameSDKCallback : MonoBehaviour
     public void OnPeerJoined(string data)
     {
         SDKMessage msg = SDKMessage.Parse(data);
-        // msgData is not read afterwards; the peer ids come from the message's "ids" field.
-        Dictionary<string, string> msgData = __Json.Deserialize(msg.data) as Dictionary<string, string>;
 
         List<string>  ids = new List<string>();
         // "ids" holds a JSON array in a string; if it is absent or not an array, the handlers get
@@ -101,7 +99,6 @@ public class OnPlayGameSDKCallback : MonoBehaviour
     public void OnPeersConnected(string data)
     {
         SDKMessage msg = SDKMessage.Parse(data);
-        Dictionary<string, string> msgData = __Json.Deserialize(msg.data) as Dictionary<string, string>;
 
         List<string> ids = new List<string>();
         List<object> tokens = __Json.Deserialize(msg.tryGet("ids", "")) as List<object>;
@@ -172,7 +169,6 @@ public class OnPlayGameSDKCallback : MonoBehaviour
     public void OnPeerLeft(string data)
     {
         SDKMessage msg = SDKMessage.Parse(data);
-        Dictionary<string, string> msgData = __Json.Deserialize(msg.data) as Dictionary<string, string>;
 
         List<string> ids = new List<string>();
         List<object> tokens = __Json.Deserialize(msg.tryGet("ids", "")) as List<object>;
@@ -196,7 +192,6 @@ public class OnPlayGameSDKCallback : MonoBehaviour
     public void OnPeersDisconnected(string data)
     {
         SDKMessage msg = SDKMessage.Parse(data);
-        Dictionary<string, string> msgData = __Json.Deserialize(msg.data) as Dictionary<string, string>;
 
         List<string> ids = new List<string>();
         List<object> tokens = __Json.Deserialize(msg.tryGet("ids", "")) as List<object>;
