@@ -41,8 +41,7 @@ public class U3DPayConfig : MonoBehaviour {
 			return null;
 		if (!payIndexMaps.ContainsKey (chargeId))
 			return null;
-		PayItem item = payIndexMaps [chargeId];
-		return item;
+		return payIndexMaps [chargeId];
 	}
 	internal static string[] getAllCharges(){
 		U3DPayConfig config = U3DPayConfig.Instance;

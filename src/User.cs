@@ -158,15 +158,10 @@ public class User
 			callback (null, null);
 			return;
 		}
-		List<object> itemArray_ = null;
+		List<object> itemArray = null;
 		if (ret.ContainsKey ("data")) {
-			itemArray_ = ret ["data"] as List<object>;
+			itemArray = ret ["data"] as List<object>;
 		}
-		if (itemArray_ == null) {
-			callback (null, null);
-			return;
-		}
-		object[] itemArray = itemArray_.ToArray ();
 		if (itemArray == null) {
 			callback (null, null);
 			return;
@@ -174,7 +169,7 @@ public class User
 		
 		List<GRewardItem> l = new List<GRewardItem> ();
 		int type, id, count = -1;
-		for (int i = 0; i < itemArray.Length; i++) {
+		for (int i = 0; i < itemArray.Count; i++) {
 			// Each entry is a "type_id_count" string. For example, "1_1001_5" gives type 1 (add
 			// item), id 1001 and count 5. A part that fails to parse becomes 0.
 			string itemStr = itemArray [i].ToString ();
@@ -241,12 +236,10 @@ public class User
 		if (Application.isEditor) {
 			return 1;
 		}
-		int nums = 0;
 		if (mJava == null)
 			return 0;
 
-		nums = mJava.CallStatic<int> ("getNeverReadMailNum");
-		return nums;
+		return mJava.CallStatic<int> ("getNeverReadMailNum");
 	}
 
 	void SynaData(){
