@@ -119,11 +119,11 @@ public class CommonRank : MonoBehaviour
             {
                 // float.Parse throws on a non-numeric value, and this path has no try/catch,
                 // unlike ParseCommonRankData.
-                score = subObj.ContainsKey("score") ? float.Parse(subObj["score"].ToString()) : -1f;
+                score = float.Parse(subObj["score"].ToString());
             }
             if (subObj.ContainsKey("score_ext"))
             {
-                score_ext = subObj.ContainsKey("score_ext") ? float.Parse(subObj["score_ext"].ToString()) : -1f;
+                score_ext = float.Parse(subObj["score_ext"].ToString());
             }
         } while (false);
 
@@ -141,24 +141,21 @@ public class CommonRank : MonoBehaviour
 
         if (Application.isEditor)
         {
-            if (Application.isEditor)
+            if (ServerTest.Instance != null)
             {
-                if (ServerTest.Instance != null)
-                {
-                    Dictionary<string, string> data = new Dictionary<string, string>();
-                    data["rank_type"] = rank_type;
-                    data["black_ext_rules"] = blackExtRulesJson;
-                    data["limit"] = limit.ToString();
-                    StartCoroutine(
-                    ServerTest.Instance.getFromServer(
-                        "ranks/getRanks", data, OnGetRanksCallback
-                        )
-                    );
-                }
-                else
-                {
-                    OnGetRanksCallback("");
-                }
+                Dictionary<string, string> data = new Dictionary<string, string>();
+                data["rank_type"] = rank_type;
+                data["black_ext_rules"] = blackExtRulesJson;
+                data["limit"] = limit.ToString();
+                StartCoroutine(
+                ServerTest.Instance.getFromServer(
+                    "ranks/getRanks", data, OnGetRanksCallback
+                    )
+                );
+            }
+            else
+            {
+                OnGetRanksCallback("");
             }
 
             return;
