@@ -393,9 +393,9 @@ public class CommonPVPRank : MonoBehaviour
             {
                 // With no test server a minimal reply holding only actionCode is built, so the
                 // callback for this action still fires.
-                Dictionary<string, string> s0 = new Dictionary<string, string>();
-                s0["actionCode"] = action;
-                OnGetCommonPVPDataCallback(__Json.Serialize(s0));
+                Dictionary<string, string> reply = new Dictionary<string, string>();
+                reply["actionCode"] = action;
+                OnGetCommonPVPDataCallback(__Json.Serialize(reply));
             }
 
             return;

@@ -19,12 +19,12 @@ internal class Payment
         GameObject go = new GameObject(CALLBACK_NAME);
         this.mCallback = go.AddComponent<U3DPayCallback>();
         this.mJava = new AndroidJavaClass("com.games.gp.sdks.pay.Payment");
-        var c = U3DPayConfig.getAllCharges();
-        var java = javaArrayFromCS(c);
-        this.mJava.CallStatic("setProducts", java);
-        for (int i = 0; i < c.Length; i++)
+        var charges = U3DPayConfig.getAllCharges();
+        var javaCharges = javaArrayFromCS(charges);
+        this.mJava.CallStatic("setProducts", javaCharges);
+        for (int i = 0; i < charges.Length; i++)
         {
-            Debug.LogError(c[i]);
+            Debug.LogError(charges[i]);
         }
     }
 

@@ -29,9 +29,9 @@ internal class Push
     /// 获取推广的游戏数据
     /// </summary>
     /// <param name="isOnlyOne"></param>
-    /// <param name="positioin"></param>
+    /// <param name="position"></param>
     /// <param name="_onGotDatas"></param>
-    public void GetGamePromotionData(bool isOnlyOne, int positioin, System.Action<List<GameShowData>> _onGotDatas)
+    public void GetGamePromotionData(bool isOnlyOne, int position, System.Action<List<GameShowData>> _onGotDatas)
     {
         if (Application.isEditor)
         {
@@ -44,7 +44,7 @@ internal class Push
             return;
         }
 
-        var jsonData = this.getJava().CallStatic<string>("GetPushDataJson", isOnlyOne, positioin);
+        var jsonData = this.getJava().CallStatic<string>("GetPushDataJson", isOnlyOne, position);
         if (_onGotDatas != null) _onGotDatas(Parse(jsonData));
     }
 
@@ -54,21 +54,21 @@ internal class Push
         {
             return null;
         }
-        var li = __Json.Deserialize(data) as List<object>;
-        if (li == null)
+        var entries = __Json.Deserialize(data) as List<object>;
+        if (entries == null)
         {
             return null;
         }
 
         List<GameShowData> list = new List<GameShowData>();
-        for (int i = 0; i < li.Count; i++)
+        for (int i = 0; i < entries.Count; i++)
         {
-            if (!(li[i] is Dictionary<string, object>))
+            if (!(entries[i] is Dictionary<string, object>))
             {
                 continue;
             }
-            var temp = li[i] as Dictionary<string, object>;
-            var game = GameShowData.Parse(temp);
+            var entry = entries[i] as Dictionary<string, object>;
+            var game = GameShowData.Parse(entry);
             if (game == null)
             {
                 continue;

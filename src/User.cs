@@ -167,26 +167,26 @@ public class User
 			return;
 		}
 		
-		List<GRewardItem> l = new List<GRewardItem> ();
+		List<GRewardItem> rewards = new List<GRewardItem> ();
 		int type, id, count = -1;
 		for (int i = 0; i < itemArray.Count; i++) {
 			// Each entry is a "type_id_count" string. For example, "1_1001_5" gives type 1 (add
 			// item), id 1001 and count 5. A part that fails to parse becomes 0.
 			string itemStr = itemArray [i].ToString ();
-			string[] ss = itemStr.Split ('_');
+			string[] parts = itemStr.Split ('_');
 			type = -1;
 			id = -1;
 			count = -1;
-			int.TryParse (ss[0], out type);
-			int.TryParse (ss[1], out id);
-			int.TryParse (ss[2], out count);
+			int.TryParse (parts[0], out type);
+			int.TryParse (parts[1], out id);
+			int.TryParse (parts[2], out count);
 			GRewardItem item = new GRewardItem ();
 			item.itemId = id;
 			item.count = count;
 			item.typeId = type;
 			// The item is added before its type is set. Setting the type afterwards still changes
 			// the object already in the list.
-			l.Add (item);
+			rewards.Add (item);
 			switch (type) {
 			case 1://	1	添加物品
 				item.type = GRewardType.添加物品;
@@ -210,7 +210,7 @@ public class User
 				break;
 			}
 		}
-		callback (data, l);
+		callback (data, rewards);
 	}
 
 	public void getAdPage(){
