@@ -165,7 +165,7 @@ internal class Push
     /// <param name="callback"></param>
     public void CheckIsInterstitialAdReady(int position, System.Action<bool> callback)
     {
-        CheckIsAdReady(position, 0, callback);
+        CheckIsAdReady(position, (int)PushType.AD, callback);
     }
 
     /// <summary>
@@ -173,7 +173,7 @@ internal class Push
     /// </summary>
     public void CheckIsVideoAdReady(int position, System.Action<bool> callback)
     {
-        CheckIsAdReady(position, 1, callback);
+        CheckIsAdReady(position, (int)PushType.Video, callback);
     }
 
     /// <summary>
