@@ -18,7 +18,7 @@ public class U3DAdResultCallback : MonoBehaviour
         float time;
         bool.TryParse(msg.tryGet("result", "false"), out result);
         int.TryParse(msg.tryGet("type", "0"), out type);
-        int.TryParse(msg.tryGet("reason", "7"), out reason);
+        int.TryParse(msg.tryGet("reason", "" + (int)AdPlayResultCode.未知), out reason);
         float.TryParse(msg.tryGet("time", "0"), NumberStyles.Float, CultureInfo.InvariantCulture, out time);
         if (OnResultEvt != null) OnResultEvt(result, (PushType)type, (AdPlayResultCode)reason, time);
     }
